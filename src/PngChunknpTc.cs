@@ -168,9 +168,10 @@ namespace Norrarix.Pngcs.Chunks {
             int[] xDivs = new int[offsetXDivs];
             for (int i = 0; i < offsetXDivs; i++) {
                 int value = getInt(c.Data, offset);
-                // A cut must lie inside the image. If any cut falls outside it, parsing stops and
+                // A cut must lie inside the image or on its far edge, where CreateRawChunk puts it
+                // for a Right or Bottom of 0. If any cut falls outside it, parsing stops and
                 // nothing is assigned.
-                if (value < 0 || value >= cols)
+                if (value < 0 || value > cols)
                     return; // Value is out of bounds, never on the image, break out
                 xDivs[i] = value;
                 offset = offset + 4;
@@ -179,7 +180,7 @@ namespace Norrarix.Pngcs.Chunks {
             int[] yDivs = new int[offsetYDivs];
             for (int i = 0; i < offsetYDivs; i++) {
                 int value = getInt(c.Data, offset);
-                if (value < 0 || value >= rows)
+                if (value < 0 || value > rows)
                     return; // Value is out of bounds, never on the image, break out
                 yDivs[i] = value;
                 offset = offset + 4;

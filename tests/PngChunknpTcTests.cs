@@ -36,6 +36,9 @@ namespace Norrarix.Pngcs.Chunks.Tests {
 
             Xunit.Assert.Equal(new PngChunknpTc.Insets(1, 2, 3, 4), read.Padding);
             Xunit.Assert.Equal(new PngChunknpTc.Insets(10, 20, 5, 10), read.NinePatch);
+
+            read.ParseFromRaw(Chunk(new PngChunknpTc.Insets(1, 2, 3, 4), new PngChunknpTc.Insets(10, 0, 0, 10)).CreateRawChunk());
+            Xunit.Assert.Equal(new PngChunknpTc.Insets(10, 0, 0, 10), read.NinePatch);
         }
 
         [Xunit.Fact]
