@@ -142,13 +142,13 @@ namespace Norrarix.Pngcs.Chunks {
             if (c.Data == null || c.Length < 4 || c.Length % 4 != 0 || c.Data[0] != 0)
                 return;
 
-            int offsetXDivs = c.Data[1] & 0xFF;
-            int offsetYDivs = c.Data[2] & 0xFF;
+            int xDivsSize = c.Data[1] & 0xFF;
+            int yDivsSize = c.Data[2] & 0xFF;
             int colorsSize = c.Data[3] & 0xFF;
 
             // The header takes 8 words, so an 84-byte block is valid only when 8 + 2 + 2 + 9
             // equals 84 / 4 = 21.
-            int totalLength = 8 + offsetXDivs + offsetYDivs + colorsSize;
+            int totalLength = 8 + xDivsSize + yDivsSize + colorsSize;
             if (totalLength != c.Data.Length / 4) {
                 return; // The array is not as long as it should be, break out
             }
@@ -165,8 +165,8 @@ namespace Norrarix.Pngcs.Chunks {
             int cols = ImgInfo.Cols;
             int rows = ImgInfo.Rows;
 
-            int[] xDivs = new int[offsetXDivs];
-            for (int i = 0; i < offsetXDivs; i++) {
+            int[] xDivs = new int[xDivsSize];
+            for (int i = 0; i < xDivsSize; i++) {
                 int value = getInt(c.Data, offset);
                 // A cut must lie inside the image or on its far edge, where CreateRawChunk puts it
                 // for a Right or Bottom of 0. If any cut falls outside it, parsing stops and
@@ -177,8 +177,8 @@ namespace Norrarix.Pngcs.Chunks {
                 offset = offset + 4;
             }
 
-            int[] yDivs = new int[offsetYDivs];
-            for (int i = 0; i < offsetYDivs; i++) {
+            int[] yDivs = new int[yDivsSize];
+            for (int i = 0; i < yDivsSize; i++) {
                 int value = getInt(c.Data, offset);
                 if (value < 0 || value > rows)
                     return; // Value is out of bounds, never on the image, break out
