@@ -94,8 +94,7 @@ namespace Norrarix.Pngcs.Chunks {
             int offset = 12; // 4 wasDivided + 4 numXDivsAndColors + 4 numYDivsAndColors
 
             for (int i = 0; i < 4; i++) {
-                byte[] tmp = getBytes(padding[i]);
-                System.Array.Copy(tmp, 0, b, offset, 4);
+                System.Array.Copy(getBytes(padding[i]), 0, b, offset, 4);
                 offset = offset + 4;
             }
 
@@ -103,21 +102,18 @@ namespace Norrarix.Pngcs.Chunks {
             offset += 4; // 4 unkown
 
             for (int i = 0; i < numXDivsAndColors; i++) {
-                byte[] tmp = getBytes(xDivs[i]);
-                System.Array.Copy(tmp, 0, b, offset, 4);
+                System.Array.Copy(getBytes(xDivs[i]), 0, b, offset, 4);
                 offset = offset + 4;
             }
 
             for (int i = 0; i < numYDivsAndColors; i++) {
-                byte[] tmp = getBytes(yDivs[i]);
-                System.Array.Copy(tmp, 0, b, offset, 4);
+                System.Array.Copy(getBytes(yDivs[i]), 0, b, offset, 4);
                 offset = offset + 4;
             }
 
             // Every colour slot is written as 1.
             for (int i = 0; i < numColors; i++) {
-                byte[] tmp = getBytes(wasDivided);
-                System.Array.Copy(tmp, 0, b, offset, 4);
+                System.Array.Copy(getBytes(wasDivided), 0, b, offset, 4);
                 offset = offset + 4;
             }
 
@@ -188,8 +184,7 @@ namespace Norrarix.Pngcs.Chunks {
 
             int[] colors = new int[colorsSize];
             for (int i = 0; i < colorsSize; i++) {
-                int color = getInt(c.Data, offset);
-                colors[i] = color;
+                colors[i] = getInt(c.Data, offset);
                 offset = offset + 4;
             }
 
